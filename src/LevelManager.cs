@@ -78,8 +78,8 @@ public class LevelManager : MonoBehaviour {
             menuEndOn = false;
         }
 
-        // Restart resets scores and every player flag here, but not each player's shaking
-        // direction flags or sprite visibility.
+        // Restart resets scores, every player flag here and each player's sprite visibility, but
+        // not each player's shaking direction flags.
         if (menuEndOn) {
             Time.timeScale = 0;
             if (Input.GetKeyDown(KeyCode.JoystickButton7)) {
@@ -89,6 +89,8 @@ public class LevelManager : MonoBehaviour {
                 Time.timeScale = 1;
                 playerOne.transform.position = playerOne.startPos;
                 playerTwo.transform.position = playerTwo.startPos;
+                playerOne.GetComponent<SpriteRenderer>().enabled = true;
+                playerTwo.GetComponent<SpriteRenderer>().enabled = true;
                 playerOne.blockedInToilet = false;
                 playerTwo.blockedInToilet = false;
                 playerOne.sittingInToilet = false;

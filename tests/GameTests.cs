@@ -241,6 +241,31 @@ public class GameTests {
     }
 
     [Fact]
+    public void Restart_ShowsAPlayerWhoWasSeated() {
+        Engine.Press(7);
+        RandomPrefab randomPrefab = Object.FindObjectOfType<RandomPrefab>();
+        for (int i = 0; i < 100 && Toilets().Count(toilet => toilet.tag == "CleanToilet") < 2; i++) {
+            randomPrefab.myTimer = 0f;
+            Run(1);
+        }
+        KeepLayout();
+        ScoreOnce();
+        ScoreOnce();
+        TakePaper("HorizontalTwo", playerTwo);
+        Sit("HorizontalTwo", "VerticalTwo", 5, playerTwo, Toilets().Last(toilet => toilet.tag == "CleanToilet").transform.position.x);
+        Assert.True(playerTwo.sittingInToilet);
+        ScoreOnce();
+        Assert.True(Renderer("EndOne").enabled);
+
+        Engine.Press(7);
+        Run(1);
+        Assert.True(playerOne.GetComponent<SpriteRenderer>().enabled);
+        Assert.True(playerTwo.GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(playerTwo.startPos.x, playerTwo.transform.position.x);
+        Assert.Equal(playerTwo.startPos.y, playerTwo.transform.position.y);
+    }
+
+    [Fact]
     public void EndMenu_Button6Quits() {
         Engine.Press(7);
         for (int i = 0; i < 3; i++) {
