@@ -34,20 +34,8 @@ public static class Scene {
         levelManager.menuEndOne = Sprite("EndOne", 0f, 0f, "endOne", 20).GetComponent<SpriteRenderer>();
         levelManager.menuEndTwo = Sprite("EndTwo", 0f, 0f, "endTwo", 20).GetComponent<SpriteRenderer>();
 
-        PlayerOne playerOne = Player("PlayerOne", -8f, PlayerOneLayer).AddComponent<PlayerOne>();
-        playerOne.toiletMask = 1 << ToiletLayer;
-        playerOne.otherPlayerMask = 1 << PlayerTwoLayer;
-        playerOne.triggerRayLenght = 4f;
-        playerOne.shakeRayLenght = 1f;
-        playerOne.shakingMax = 10;
-        Assets(playerOne);
-        PlayerTwo playerTwo = Player("PlayerTwo", 8f, PlayerTwoLayer).AddComponent<PlayerTwo>();
-        playerTwo.toiletMask = 1 << ToiletLayer;
-        playerTwo.otherPlayerMask = 1 << PlayerOneLayer;
-        playerTwo.triggerRayLenght = 4f;
-        playerTwo.shakeRayLenght = 1f;
-        playerTwo.shakingMax = 10;
-        Assets(playerTwo);
+        Player<PlayerOne>("PlayerOne", -8f, PlayerOneLayer, PlayerTwoLayer);
+        Player<PlayerTwo>("PlayerTwo", 8f, PlayerTwoLayer, PlayerOneLayer);
 
         for (int i = 1; i <= 3; i++) {
             DoorController door = Sprite("Door" + i, 5f * i - 10f, 1.5f, "doorClosed").AddComponent<DoorController>();
@@ -121,7 +109,7 @@ public static class Scene {
         }
     }
 
-    private static GameObject Player(string name, float x, int layer) {
+    private static void Player<T>(string name, float x, int layer, int otherLayer) where T : MonoBehaviour, new() {
         GameObject player = Sprite(name, x, -4f, name, 10);
         player.tag = name;
         player.layer = layer;
@@ -129,7 +117,14 @@ public static class Scene {
         player.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY;
         player.AddComponent<Animator>();
         player.AddComponent<AudioSource>();
-        return player;
+        // PlayerOne and PlayerTwo have the same fields but no common type.
+        dynamic script = player.AddComponent<T>();
+        script.toiletMask = (LayerMask)(1 << ToiletLayer);
+        script.otherPlayerMask = (LayerMask)(1 << otherLayer);
+        script.triggerRayLenght = 4f;
+        script.shakeRayLenght = 1f;
+        script.shakingMax = 10;
+        Assets(script);
     }
 
     private static GameObject Paper(string name) {

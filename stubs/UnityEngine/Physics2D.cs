@@ -21,7 +21,6 @@ public class BoxCollider2D : Collider2D {
 
 [Flags]
 public enum RigidbodyConstraints2D {
-    None = 0,
     FreezePositionX = 1,
     FreezePositionY = 2
 }
