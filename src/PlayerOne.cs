@@ -73,6 +73,11 @@ public class PlayerOne : MonoBehaviour {
 
     void Update () {
 
+        // Input waits while the game is paused through Time.timeScale.
+        if (Time.timeScale == 0) {
+            return;
+        }
+
         RaycastHit2D toiletRay = Physics2D.Raycast(transform.position, Vector2.up, triggerRayLenght, toiletMask);
 
         input = new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical"));
@@ -91,9 +96,7 @@ public class PlayerOne : MonoBehaviour {
         // at 0, horizontal input stops moving the player.
         if ((input.x > 0) && transform.position.y == startPos.y || (input.x < 0) && transform.position.y == startPos.y) {
 
-            // The y velocity is set to the current y position, not a speed, so vertical motion
-            // depends on where the player stands.
-            GetComponent<Rigidbody2D>().velocity = new Vector2(input.x * moveSpeed, transform.position.y);
+            GetComponent<Rigidbody2D>().velocity = new Vector2(input.x * moveSpeed, 0);
             // Clamps x to the range -10 to 10 after setting velocity, so the player may overshoot
             // by one step before being pulled back.
             if (transform.position.x > 10f) {
@@ -103,7 +106,7 @@ public class PlayerOne : MonoBehaviour {
             }
 
         } else {
-            GetComponent<Rigidbody2D>().velocity = new Vector2(0, transform.position.y);
+            GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
         }
 
         // The exact float compares work only because y is always assigned these literal values,

@@ -74,6 +74,11 @@ public class PlayerTwo : MonoBehaviour {
 
     void Update () {
 
+        // Input waits while the game is paused through Time.timeScale.
+        if (Time.timeScale == 0) {
+            return;
+        }
+
         RaycastHit2D toiletRay = Physics2D.Raycast(transform.position, Vector2.up, triggerRayLenght, toiletMask);
 
         input = new Vector2(Input.GetAxisRaw("HorizontalTwo"), Input.GetAxisRaw("VerticalTwo"));
@@ -86,11 +91,10 @@ public class PlayerTwo : MonoBehaviour {
 
         anim.SetBool("Speed", moveAnim);
 
-        // Walking is allowed only at the exact start height; the y velocity is set to the current
-        // y position, not a speed.
+        // Walking is allowed only at the exact start height.
         if ((input.x > 0) && transform.position.y == startPos.y || (input.x < 0) && transform.position.y == startPos.y) {
 
-            GetComponent<Rigidbody2D>().velocity = new Vector2(input.x * moveSpeed, transform.position.y);
+            GetComponent<Rigidbody2D>().velocity = new Vector2(input.x * moveSpeed, 0);
             // Clamps x to the range -10 to 10 after movement, so one step's overshoot is pulled
             // back.
             if (transform.position.x > 10f) {
@@ -100,7 +104,7 @@ public class PlayerTwo : MonoBehaviour {
             }
 
         } else {
-            GetComponent<Rigidbody2D>().velocity = new Vector2(0, transform.position.y);
+            GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
         }
 
         // The exact float compares hold because y is only assigned the literals startPos.y, -3.5,

@@ -44,10 +44,16 @@ public class GameTests {
     [Fact]
     public void PauseAndQuit_Button6ShowsMenuThenQuits() {
         Engine.Press(7);
+        Walk("Horizontal", playerOne, -5f);
+        Walk("HorizontalTwo", playerTwo, 5f);
         Engine.Press(6);
         Assert.True(Renderer("Menu").enabled);
         Assert.Equal(0f, Time.timeScale);
         Assert.False(Engine.quit);
+        Engine.Press(4);
+        Engine.Press(5);
+        Assert.Equal(-4f, playerOne.transform.position.y);
+        Assert.Equal(-4f, playerTwo.transform.position.y);
 
         Engine.Press(6);
         Assert.True(Engine.quit);
@@ -64,6 +70,16 @@ public class GameTests {
         Assert.Equal(-10f, playerTwo.transform.position.x);
         Assert.True(playerOne.GetComponent<Animator>().GetBool("Speed"));
         Assert.True(playerTwo.GetComponent<Animator>().GetBool("Speed"));
+
+        // Bodies free to move in y stay on the row.
+        playerOne.GetComponent<Rigidbody2D>().constraints = 0;
+        playerTwo.GetComponent<Rigidbody2D>().constraints = 0;
+        Engine.Axis("Horizontal", -1f);
+        Engine.Axis("HorizontalTwo", 1f);
+        Run(240);
+        Assert.Equal(-10f, playerOne.transform.position.x);
+        Assert.Equal(10f, playerTwo.transform.position.x);
+        Assert.Equal(-4f, playerTwo.transform.position.y);
     }
 
     [Fact]
